@@ -1,0 +1,120 @@
+using UnityEngine;
+
+public class Tree : MonoBehaviour {
+	
+	private bool die = false;
+	private bool shake = false;
+	
+	private float progress = 0.0f;
+	
+	private Vector3 startPosition;
+	private Vector3 startEuler;
+	
+	public int health = 100;
+
+	public GameObject stump;
+	public GameObject chopped;
+	
+	private GameObject playerObj;
+	
+	public Interaction interaction;
+	
+	private PlayerFollow pf;
+
+	private float scaleProgress = 0.0f;
+	private bool shake1 = false;
+	private bool shake2 = false;
+	private bool shake3 = false;
+	
+	void Start () {
+		startPosition = transform.position;
+		startEuler = transform.eulerAngles;
+		GameObject iObj = GameObject.Find("Interaction");
+		if (iObj != null) {
+			interaction = iObj.GetComponent<Interaction>();
+		}
+	}
+	
+	void OnTriggerStay(Collider col) {
+        if (col.CompareTag("Player"))
+        {
+			if (playerObj == null) {
+				playerObj = GameObject.Find("Player1");
+				if(networkController.isBrute)
+                    		playerObj = GameObject.Find("Player2");
+            		} else {
+					if(pf == null) {
+						pf = playerObj.GetComponent<PlayerFollow>();
+					} else {
+						pf.activeTree = this;
+					}
+            		}
+           	
+        }
+	}
+	
+	public void Shake(int life = -1) {
+		if (life == -1) {
+			health -= 15;
+		} else {
+			health = life;
+		}
+		
+		if (health <= 0) {
+			die = true;
+		} else {
+			shake = true;
+			progress = 0.0f;
+			shake1 = false;
+			shake2 = false;
+			shake3 = false;
+		}
+	}
+	
+	void Update () {
+		if (die) {
+			// Tree needs to fall and load new components
+			if (scaleProgress < 1.0f) {
+				scaleProgress += Time.deltaTime;
+			} else if (scaleProgress != 1.0f) {
+				Instantiate(stump, transform.position, Quaternion.Euler(0.0f, Random.Range(0, 360), 0.0f));
+				GameObject tmp = Instantiate(chopped, transform.position, Quaternion.Euler(startEuler) * Quaternion.Euler(90.0f,0.0f,0.0f)) as GameObject;
+				ColTrigger ct = tmp.AddComponent<ColTrigger>();
+				ct.interaction = interaction;
+				ct.placeOffset = new Vector3(0.0f, 3.3f, 0.0f);
+				ct.offset = new Vector3(0.0f, -5f, 0.6f);
+				ct.offsetrotation = new Vector3(-90.0f, 90.0f, 90.0f);
+				tmp.AddComponent<SyncObject>();
+				tmp.name = "active_" + gameObject.name;
+				Destroy(gameObject);
+			}
+			
+			transform.rotation = Quaternion.Lerp(Quaternion.Euler(startEuler), Quaternion.Euler(startEuler) * Quaternion.Euler(90.0f,0.0f,0.0f), scaleProgress);
+		}
+		if (shake) {
+			if (progress < 1.0f) {
+				progress += Time.deltaTime * 2.0f;
+			} else if (progress != 1.0f) {
+				progress = 1.0f;
+				shake = false;
+				gameObject.transform.rotation = Quaternion.Euler(startEuler);
+			}
+			if (progress > 0f) {
+				if (!shake1) {
+					gameObject.transform.rotation = Quaternion.Euler(startEuler) * Quaternion.Euler(0.0f, Random.Range(-5, 5), 0.0f);
+					shake1 = true;
+				} else if (progress > 0.33f) {
+					if (!shake2) {
+						gameObject.transform.rotation = Quaternion.Euler(startEuler) * Quaternion.Euler(0.0f, Random.Range(-5, 5), 0.0f);
+						shake2 = true;
+					} else if (progress > 0.66f) {
+						if (!shake3) {
+							gameObject.transform.rotation = Quaternion.Euler(startEuler) * Quaternion.Euler(0.0f, Random.Range(-5, 5), 0.0f);
+							shake3 = true;
+						}
+					}
+				}
+			}
+		}
+	}
+}
