@@ -77,11 +77,12 @@ public static class Session
 		for (Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, All);
 		if (f == null) throw new ArgumentException("no field " + type + "." + field);
 		Type ft = f.FieldType;
+		string[] xyz = value.Split(',');
 		object v = ft == typeof(bool) ? bool.Parse(value)
 			: ft == typeof(int) ? int.Parse(value)
 			: ft == typeof(float) ? Number(value)
 			: ft == typeof(string) ? value
-			: ft == typeof(Vector3) ? (object)new Vector3(Number(value.Split(',')[0]), Number(value.Split(',')[1]), Number(value.Split(',')[2]))
+			: ft == typeof(Vector3) ? (object)new Vector3(Number(xyz[0]), Number(xyz[1]), Number(xyz[2]))
 			: ft == typeof(GameObject) ? Find(value)
 			: Part(Find(value), ft.Name);
 		f.SetValue(f.IsStatic ? null : c, v);

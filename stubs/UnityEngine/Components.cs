@@ -147,7 +147,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (GameObject g in Engine.objects)
-					if (!g.destroyed && !g.isPrefab && g.activeInHierarchy && g.CompareTag("MainCamera") && g.GetComponent<Camera>() && g.GetComponent<Camera>().enabled)
+					if (Engine.InScene(g) && g.CompareTag("MainCamera") && g.GetComponent<Camera>() && g.GetComponent<Camera>().enabled)
 						return g.GetComponent<Camera>();
 				return null;
 			}

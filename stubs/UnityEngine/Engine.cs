@@ -74,11 +74,13 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToList()) Wake(g);
 		}
 
+		internal static bool InScene(GameObject g) { return !g.destroyed && !g.isPrefab && g.activeInHierarchy; }
+
 		static bool Enabled(Component c) { return !(c is Behaviour) || ((Behaviour)c).enabled; }
 
 		static IEnumerable<Component> Live()
 		{
-			return objects.Where(g => !g.destroyed && !g.isPrefab && g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && c.awoken).ToList();
+			return objects.Where(InScene).SelectMany(g => g.components).Where(c => !c.destroyed && c.awoken).ToList();
 		}
 
 		/// <summary>Sends a message to the enabled, started components of every active object.</summary>
