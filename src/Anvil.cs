@@ -89,7 +89,7 @@ public class Anvil : MonoBehaviour {
         {
             if (Input.GetKeyUp(KeyCode.JoystickButton2) || Input.GetKeyUp(KeyCode.F))
             {
-                if (range && !interaction.sticky)
+                if (range && !interaction.sticky && interaction.dropFrame != Time.frameCount)
                 {
                     // The anvil is picked up only when no other carryable object is in range and
                     // it is not already carried.
@@ -112,6 +112,7 @@ public class Anvil : MonoBehaviour {
                     trigger = false;
                     keep = false;
                     interaction.sticky = false;
+                    interaction.dropFrame = Time.frameCount;
 
                 }
             }

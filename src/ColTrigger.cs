@@ -55,7 +55,7 @@ public class ColTrigger : MonoBehaviour
         {
             if (Input.GetKeyUp(KeyCode.JoystickButton2) || Input.GetKeyUp(KeyCode.F))
             {
-                if (range && !interaction.sticky)
+                if (range && !interaction.sticky && interaction.dropFrame != Time.frameCount)
                 {
                     // Unlike Anvil there is no objectRange check, because this object sets
                     // objectRange itself.
@@ -109,6 +109,7 @@ public class ColTrigger : MonoBehaviour
                     range = false;
                     interaction.objectRange = false;
                     interaction.sticky = false;
+                    interaction.dropFrame = Time.frameCount;
 
                 }
 

@@ -12,6 +12,9 @@ public class Interaction : MonoBehaviour
     private bool selected;
 	[HideInInspector]
     public  bool sticky;
+    // The frame of the last drop, so its press picks nothing else up.
+    [HideInInspector]
+    public int dropFrame;
     public GameObject Anvil;
     public GameObject ObjectHolder;
     public GameObject HeldObject;

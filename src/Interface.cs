@@ -43,6 +43,7 @@ public class Interface : MonoBehaviour {
 	
 	void Awake(){
 		antiAliasingInt = new int[] {2, 4, 8};
+		antiAliasingSlider = Mathf.Max(0, System.Array.IndexOf(antiAliasingInt, QualitySettings.antiAliasing));
 	}
 	
 	void Start () {
@@ -58,7 +59,8 @@ public class Interface : MonoBehaviour {
 				// Ping the server so it stays visible on the serverlist if connection is public
 				if(registered && !LAN){
 					if(aliveTimer < 20){
-						aliveTimer += Time.deltaTime;
+						// OnGUI runs several times a frame; the timer counts on the repaint only.
+						if(Event.current.type == EventType.Repaint) aliveTimer += Time.deltaTime;
 					}else if(aliveTimer != 20){
 						StartCoroutine(KeepAlive());
 						aliveTimer = 0;
@@ -382,7 +384,7 @@ public class Interface : MonoBehaviour {
 		}
 		GUILayout.FlexibleSpace();
 		
-		if(networkController.minPlayerCount - networkController.curPlayerCount == 0){
+		if(networkController.minPlayerCount - networkController.curPlayerCount <= 0){
 			networkController.isReady = true;
 		}else{
 			networkController.isReady = false;
@@ -468,7 +470,7 @@ public class Interface : MonoBehaviour {
 	
 	IEnumerator SetServer() {
 		// Wait for Network.player.externalIP to be set..
-		while(Network.player.externalIP == Network.player.ipAddress || Network.player.externalIP == "UNASSIGNED_SYSTEM_ADDRESS"){
+		while(Network.player.externalIP == "UNASSIGNED_SYSTEM_ADDRESS"){
 			yield return new WaitForEndOfFrame();
 		}
 		
@@ -482,7 +484,7 @@ public class Interface : MonoBehaviour {
 		form.AddField( "port", port );
 		form.AddField( "game", gamename );
 		form.AddField( "version", version);
-		form.AddField( "players", "1/2");
+		form.AddField( "players", networkController.curPlayerCount + "/" + networkController.maxPlayerCount);
 		form.AddField( "password", 0);
 		WWW www = new WWW("http://api.gamehost.example/multiplayer/yorika/setServer.php", form);
 		
@@ -512,7 +514,7 @@ public class Interface : MonoBehaviour {
 		form.AddField( "auth", System.Convert.ToBase64String(auth) );
 		form.AddField( "ip", Network.player.externalIP  );
 		form.AddField( "game", gamename );
-		form.AddField( "players", "1/2");
+		form.AddField( "players", networkController.curPlayerCount + "/" + networkController.maxPlayerCount);
 		WWW www = new WWW("http://api.gamehost.example/multiplayer/yorika/keepAlive.php", form);
 		
 		yield return www;

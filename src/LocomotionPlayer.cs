@@ -17,7 +17,8 @@ public class LocomotionPlayer : MonoBehaviour {
 		animator = GetComponent<Animator>();
 		locomotion = new Locomotion(animator);
 
-		previousPosition = transform.position;
+		previousPosition = new Vector3(transform.parent.position.x, 0f, transform.parent.position.z);
+		previousRotation = transform.parent.eulerAngles;
 	}
 	
 	// Update is called once per frame

@@ -12,7 +12,7 @@ public class MoveForward : MonoBehaviour {
 		{
 			fadeTime -= Time.deltaTime * speed;
 			
-			transform.Translate(transform.forward * 0.05f, Space.Self);
+			transform.Translate(transform.forward * 0.05f, Space.World);
 			transform.position -= new Vector3(0,0.05f,0);
 		}
 		else

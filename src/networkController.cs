@@ -80,8 +80,8 @@ public class networkController : MonoBehaviour {
     // Called on client requests
     public void StartServer()
     {
-        // Port 25000; NAT punchthrough is used only when not on LAN.
-        Network.InitializeServer(maxPlayerCount, 25000, !Interface.LAN);
+        // Port 25000; NAT punchthrough is used only when not on LAN. The host takes one of the slots.
+        Network.InitializeServer(maxPlayerCount - 1, 25000, !Interface.LAN);
     }
     public void ConnectToServer(string ip, int portno)
     {
@@ -167,8 +167,12 @@ public class networkController : MonoBehaviour {
             }
         }
         inGame = false;
+        gameStarted = false;
         inPlay = false;
         isReady = false;
+        paused = false;
+        isTinker = false;
+        isBrute = false;
         curPlayerCount = 1;
         Interface.page = "disconnected";
 	}

@@ -52,15 +52,15 @@ public class TNT : MonoBehaviour {
 					for (int i = 0; i < interaction.Blowups.Count; i++) {
 						if (interaction.Blowups[i].gameObject != null) {
 							if(blowupTrigger){
-							blowupTrigger = false;
 								if (Vector3.Distance(transform.position, interaction.Blowups[i].transform.position) < strength) {
 									interaction.Blowups[i].GetComponent<BlowUp>().blowup = true;
 								} else {
-									break;
+									continue;
 								}
 							}
 						}
 					}
+					blowupTrigger = false;
 					foreach (GameObject g in objects) {
 						Destroy(g);
 					}

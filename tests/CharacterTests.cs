@@ -21,6 +21,8 @@ public class CharacterTests
 		Assert.Equal("Wait", animation.playing);
 		Play.Run("set Network networkController.isBrute false", "set Network networkController.isTinker true", "key F", "wait 0.1");
 		Assert.Equal("Attack", animation.playing);
+		Play.Run("set Player1 PlayerFollow.smooth false", "move Other 5 0 5", "wait 1");
+		Assert.True(Vector3.Distance(Play.At("Player1"), Play.At("Other")) < 0.25f);
 	}
 
 	[Fact]

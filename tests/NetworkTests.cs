@@ -28,7 +28,11 @@ public class NetworkTests
 	[Fact]
 	public void LanHostReachesItsLobby()
 	{
-		using (Peer host = HostLan()) Assert.Contains("LAN Server initialized: 127.0.0.1", host.Output);
+		using (Peer host = HostLan())
+		{
+			Assert.Contains("LAN Server initialized: 127.0.0.1", host.Output);
+			host.Send("set Network networkController.curPlayerCount 3").Wait("box: Players in game: 3\nbox: Slots available: -1\nbutton: Start Game");
+		}
 	}
 
 	[Fact]
@@ -38,6 +42,7 @@ public class NetworkTests
 		using (Peer joiner = Join(Joiner))
 		{
 			Peer[] peers = Started(host, joiner);
+			using (Peer third = Join(new[] { "UNITY_IP", "127.0.0.3" })) third.Wait("box: The server is full.");
 			peers[1].Send("show Network").Wait("networkController.isBrute = True");
 			foreach (Peer p in peers) Assert.Contains("audio: GameMusic plays GameTheme", p.Output);
 			Assert.Contains("Player connected!", host.Output);
@@ -59,7 +64,8 @@ public class NetworkTests
 		using (Peer joiner = Join(Joiner))
 		{
 			Started(host, joiner);
-			joiner.Send("key Escape", "wait 0.3", "click Disconnect from server").Wait("box: Diconnected from the server.");
+			joiner.Send("key Escape", "wait 0.3", "click Disconnect from server").Wait("box: Diconnected from the server.").Send("show Network")
+				.Wait("isTinker = False\n  networkController.isBrute = False").Wait("gameStarted = False").Wait("paused = False");
 			host.Wait("box: Local server connection disconnected.").Send("click Back to main menu").Wait("label: Main menu");
 		}
 	}

@@ -28,13 +28,13 @@ public class RegistryTests
 		using (Peer joiner = Peer.Game(With(proxy, "UNITY_IP", "127.0.0.2")))
 		{
 			joiner.Wait("button: Join game").Send("click Join game", "wait 0.3", "click Browse server list").Wait("box: No servers available at the moment.");
-			using (Peer host = Peer.Game(With(proxy, "UNITY_EXTERNAL_IP", "127.0.0.3")))
+			using (Peer host = Peer.Game(With(proxy, "UNITY_IP", "127.0.0.3", "UNITY_EXTERNAL_IP", "127.0.0.3")))
 			{
 				host.Wait("button: Host game").Send("click Host game", "wait 0.3", "type 0 Test game", "wait 0.3", "click Host game").Wait("label: Lobby - 127.0.0.3 (25000)");
 				registry.Wait("setServer.php ip=127.0.0.3&port=25000&game=Test game&version=0.0.1&players=1/2&password=0 -> succes");
 				joiner.Send("click Refresh").Wait("box: Test game\nbox: 1/2\nbox: 0.0.1\nbutton: Refresh\nbutton: Join selected background");
 				joiner.Send("click Test game").Wait("button: Join selected\n").Send("click Join selected").Wait("box: Players in game: 2");
-				registry.Wait("keepAlive.php ip=127.0.0.3&game=Test game&players=1/2 -> succes", 30);
+				registry.Wait("keepAlive.php ip=127.0.0.3&game=Test game&players=2/2 -> succes", 30);
 			}
 		}
 	}

@@ -43,6 +43,10 @@ public class WorldTests
 		Play.Run("key F", "wait 0.1");
 		Assert.Equal(new Vector3(0, 2.25f, -7.5f), Play.At("Anvil"));
 		Assert.False(Anvil.keep);
+		Play.Get<Interaction>("Interaction").Spawn(0, "Item");
+		Play.Run("move Item 0 0 -12", "move Controller 0 0 -7.5", "wait 0.1", "key F", "wait 0.1", "move Controller 0 0 -12", "wait 0.1", "key F", "wait 0.1");
+		Assert.False(Anvil.keep);
+		Assert.False(Play.Get<ColTrigger>("Item").keep);
 	}
 
 	[Fact]
@@ -114,6 +118,7 @@ public class WorldTests
 		Play.As("tinker", 10, 0, 0);
 		Play.Run("key LeftArrow", "wait 0.1", "key F", "wait 0.1", "move Controller 0 0 -10");
 		TNT tnt = Anvil.Stack[0].GetComponent<TNT>();
+		Play.Get<Interaction>("Interaction").Blowups.Insert(0, Engine.FindAny("Bridge"));
 		Play.Run("wait 1");
 		Assert.False(tnt.fizzle.isPlaying);
 		tnt.detonate = true;
@@ -140,6 +145,7 @@ public class WorldTests
 		Assert.NotNull(Engine.FindAny("Rock2").GetComponent<MoveForward>());
 		Assert.InRange(Play.At("Rock0").y, -2, start.y);
 		Assert.True(Vector3.Distance(start, Play.At("Rock0")) > 0.3f);
+		Assert.InRange(Vector3.Angle(Play.At("Rock0") - start, Play.Get<Transform>("Rock0").forward - Vector3.up), 0, 1);
 		Play.Run("wait 1.6");
 		Assert.False(Engine.FindAny("Rock0"));
 		Assert.False(Engine.FindAny("Rocks"));

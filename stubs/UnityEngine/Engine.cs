@@ -41,7 +41,7 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			if (pendingLevel >= 0) LoadLevel();
-			frame++;
+			Time.frameCount = ++frame;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			Input.BeginFrame();
