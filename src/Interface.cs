@@ -70,12 +70,12 @@ public class Interface : MonoBehaviour {
 				Screen.showCursor = true;
 				Screen.lockCursor = false;
 				
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), LobbyMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), LobbyMenu, string.Empty);
 			}else if(networkController.paused){
 				Screen.showCursor = true;
 				Screen.lockCursor = false;
 				
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), PauseMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), PauseMenu, string.Empty);
 			} else {
 				if(MenuCam.activeSelf){
 					MenuCam.SetActive(false);
@@ -93,31 +93,31 @@ public class Interface : MonoBehaviour {
 			Screen.lockCursor = false;
 			
 			if(page == "mainmenu"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), MainMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), MainMenu, string.Empty);
 			}
 			if(page == "host"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), HostMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), HostMenu, string.Empty);
 			}
 			if(page == "join"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), JoinMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), JoinMenu, string.Empty);
 			}
 			if(page == "joinip"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), JoinIpMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), JoinIpMenu, string.Empty);
 			}
 			if(page == "browselist"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/2*0.75F, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2 + 256, 1024/2), BrowseListMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/2*0.75F, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2 + 256, 1024/2), BrowseListMenu, string.Empty);
 			}
 			if(page == "connecting"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), ConnectingMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), ConnectingMenu, string.Empty);
 			}
 			if(page == "disconnected"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), DisconnectedMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), DisconnectedMenu, string.Empty);
 			}
 			if(page == "failed"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), FailedMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), FailedMenu, string.Empty);
 			}
 			if(page == "settings"){
-				Rect windowRect = GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), SettingsMenu, string.Empty);
+				GUI.Window(0, new Rect(Screen.width/2 - 1024/4, Screen.height/2 - 1024/4 - windowOffset.y, 1024/2, 1024/2), SettingsMenu, string.Empty);
 			}
 		}
 	}
@@ -220,7 +220,7 @@ public class Interface : MonoBehaviour {
 		GUILayout.FlexibleSpace();
 		
 		if(GUILayout.Button("Join")){
-			int portInt = 25000;
+			int portInt;
 			if(int.TryParse(port, out portInt)){
 				page = "connecting";
 				netcontroller.ConnectToServer(ip, portInt);
