@@ -10,7 +10,7 @@ public class Anvil : MonoBehaviour {
 	
 	public Interaction interaction;
 	
-	private bool trigger;
+	private bool carried;
 	public float AnvilHeight;
 	
 	public Vector3 offset = new Vector3(0,2,0);
@@ -93,23 +93,23 @@ public class Anvil : MonoBehaviour {
                 {
                     // The anvil is picked up only when no other carryable object is in range and
                     // it is not already carried.
-                    if (!interaction.objectRange && !trigger)
+                    if (!interaction.objectRange && !carried)
                     {
                         keep = true;
                         SetColliders(transform, false);
                         interaction.HeldObject = gameObject.transform.gameObject;
-                        trigger = true;
+                        carried = true;
                         interaction.sticky = true;
                     }
                 }
-                else if (interaction.HeldObject == gameObject.transform.gameObject && trigger)
+                else if (interaction.HeldObject == gameObject.transform.gameObject && carried)
                 {
                     SetColliders(transform, true);
                     // The drop point is the holder lowered by 2.75, plus offset, then pushed
                     // forward by half the collider depth so it lands in front.
                     transform.position = interaction.ObjectHolder.transform.position - new Vector3(0, 2.75F, 0) + offset;
                     transform.Translate( Vector3.forward * gameObject.collider.bounds.extents.z, Space.Self );
-                    trigger = false;
+                    carried = false;
                     keep = false;
                     interaction.sticky = false;
                     interaction.dropFrame = Time.frameCount;

@@ -11,7 +11,7 @@ public class ColTrigger : MonoBehaviour
 
     public bool keep;
 
-    private bool trigger;
+    private bool carried;
 
     public float ObjectHeight;
 
@@ -59,16 +59,16 @@ public class ColTrigger : MonoBehaviour
                 {
                     // Unlike Anvil there is no objectRange check, because this object sets
                     // objectRange itself.
-                    if (!trigger)
+                    if (!carried)
                     {
                         keep = true;
                         SetColliders(transform, false);
                         interaction.HeldObject = gameObject.transform.gameObject;
-                        trigger = true;
+                        carried = true;
                         interaction.sticky = true;
                     }
                 }
-                else if (interaction.HeldObject == gameObject.transform.gameObject && trigger)
+                else if (interaction.HeldObject == gameObject.transform.gameObject && carried)
                 {
                     SetColliders(transform, true);
 
@@ -104,7 +104,7 @@ public class ColTrigger : MonoBehaviour
 
 
                     // range is reset so a later F press needs OnTriggerStay to set it again.
-                    trigger = false;
+                    carried = false;
                     keep = false;
                     range = false;
                     interaction.objectRange = false;

@@ -29,17 +29,17 @@ public class GUILogo : MonoBehaviour
         GUI.DrawTexture(new Rect(Screen.width / 2 - 384, Screen.height / 2 - 384, 768, 256), talrofenLogo);
 
         // Fade out black image
-        Color temp = GUI.color;
+        Color guiColor = GUI.color;
 
         if (introFade != 1)
         {
-            Color tempColor = temp;
-            tempColor.a = 1f - introFade;
-            GUI.color = tempColor;
+            Color fadeColor = guiColor;
+            fadeColor.a = 1f - introFade;
+            GUI.color = fadeColor;
 
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);
         }
 
-        GUI.color = temp;
+        GUI.color = guiColor;
     }
 }

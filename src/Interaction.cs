@@ -36,7 +36,7 @@ public class Interaction : MonoBehaviour
 	
 	bool map;
 
-    private bool menuTrigger;
+    private bool showControls;
 
     public int current;
 
@@ -63,17 +63,17 @@ public class Interaction : MonoBehaviour
     {
         if (menu)
         {
-            Vector3 convert = Camera.main.WorldToScreenPoint(Tinker.transform.position);
+            Vector3 screenPosition = Camera.main.WorldToScreenPoint(Tinker.transform.position);
 
             // WorldToScreenPoint measures y from the bottom and GUI from the top, hence
             // Screen.height - y. The box is centred under the Tinker, offset pixels lower.
-            itemBox = new Rect(convert.x - item[current].width / 2f, Screen.height - convert.y + offset, item[current].width, item[current].height);
+            itemBox = new Rect(screenPosition.x - item[current].width / 2f, Screen.height - screenPosition.y + offset, item[current].width, item[current].height);
 
             GUILayout.BeginArea(itemBox, item[current]);
             GUILayout.EndArea();
         }
 
-        if (menuTrigger)
+        if (showControls)
         {
             GUILayout.BeginArea(new Rect(0, 0, Controller.width, Controller.height), Controller);
             GUILayout.EndArea();
@@ -94,7 +94,7 @@ public class Interaction : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.JoystickButton9) || Input.GetKeyUp(KeyCode.M))
         {
-            menuTrigger = !(menuTrigger);
+            showControls = !(showControls);
         }
 
 		// The map is shown only while the button is held.
@@ -127,10 +127,10 @@ public class Interaction : MonoBehaviour
     {
         //Create a random name to avoid conflict:
         System.Guid uniqueGuid = System.Guid.NewGuid();
-        string temp = System.Convert.ToBase64String(uniqueGuid.ToByteArray());
+        string base64Guid = System.Convert.ToBase64String(uniqueGuid.ToByteArray());
         // RPCs find objects by this name, so it must differ on every spawn. A GUID keeps it
         // distinct, and "+" and "=" are stripped from its Base64.
-        string Unique = "spawnedItem-" + current + "-" + temp.Replace("+", string.Empty).Replace("=", string.Empty);
+        string unique = "spawnedItem-" + current + "-" + base64Guid.Replace("+", string.Empty).Replace("=", string.Empty);
 
         if (networkController.gameStarted)
         {
@@ -138,12 +138,12 @@ public class Interaction : MonoBehaviour
             netView.RPC("SpawnItem", RPCMode.All, new object[]
 		    {
 			    current,
-			    Unique
+			    unique
 		    });
         }
         else
         {
-            Spawn(current, Unique);
+            Spawn(current, unique);
         }
     }
 

@@ -456,13 +456,13 @@ public class Interface : MonoBehaviour {
 		List<object> list = (List<object>)MiniJSON.Json.Deserialize(json);
 		
 		foreach(object obj in list){
-			Dictionary<string,object> serverlist = obj as Dictionary<string,object>;
+			Dictionary<string,object> server = obj as Dictionary<string,object>;
 			Dictionary<string,string> dict = new Dictionary<string, string>();
-			dict.Add("ip", (string)serverlist["ip"]);
-			dict.Add("port", (string)serverlist["port"]);
-			dict.Add("game", (string)serverlist["game"]);
-			dict.Add("version", (string)serverlist["version"]);
-			dict.Add("players", (string)serverlist["players"]);
+			dict.Add("ip", (string)server["ip"]);
+			dict.Add("port", (string)server["port"]);
+			dict.Add("game", (string)server["game"]);
+			dict.Add("version", (string)server["version"]);
+			dict.Add("players", (string)server["players"]);
 			serverList.Add(dict);
 		}
 		if(serverList.Count == 0)refreshFeedback = "No servers available at the moment.";

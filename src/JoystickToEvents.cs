@@ -23,14 +23,14 @@ public class JoystickToEvents : MonoBehaviour {
 		cameraForwardVector.y = 0;
 
 		//Calculate the rotation of the camera, so the character can walk in the right direction
-		Quaternion k = Quaternion.FromToRotation(Vector3.forward, cameraForwardVector);
-		Vector3 inputDirectionWorldSpace  = k * inputDirection;
+		Quaternion cameraRotation = Quaternion.FromToRotation(Vector3.forward, cameraForwardVector);
+		Vector3 inputDirectionWorldSpace  = cameraRotation * inputDirection;
 
 		//Makes a vector2(horizontalMove, verticalMove), used to calculate the speed
-		Vector2 sa = new Vector2(horizontalMove, verticalMove);
+		Vector2 moveVector = new Vector2(horizontalMove, verticalMove);
 
 		//Clamps the speed between 0 and 1
-		speed = Mathf.Clamp(sa.magnitude, 0.0f, 1.0f);
+		speed = Mathf.Clamp(moveVector.magnitude, 0.0f, 1.0f);
 
 		//Calculates the angle between the characterDirection and the inputDirectionWorldSpace, and gets the sign by caculating a crossProtuct
 

@@ -28,16 +28,16 @@ public class LocomotionPlayer : MonoBehaviour {
 		if (animator)
 		{
 			//Makes sure the player rotates and walks correct
-			Vector3 baseObject = new Vector3(transform.parent.position.x, 0f, transform.parent.position.z);
+			Vector3 basePosition = new Vector3(transform.parent.position.x, 0f, transform.parent.position.z);
 
 			// The parent owns the movement; this model only reads it, so a parent is required.
-			Vector3 diffRot = transform.parent.eulerAngles;
+			Vector3 baseRotation = transform.parent.eulerAngles;
 
-			float xDif = Vector3.Distance(previousPosition, baseObject);
+			float moveDistance = Vector3.Distance(previousPosition, basePosition);
 			// DeltaAngle wraps, so turning from 350 to 10 degrees counts as 20, not -340.
-			float yDif = Mathf.DeltaAngle(previousRotation.y, diffRot.y);
+			float turnAngle = Mathf.DeltaAngle(previousRotation.y, baseRotation.y);
 
-			locomotion.Do(xDif*40, yDif*60);
+			locomotion.Do(moveDistance*40, turnAngle*60);
 
             // Pinning the model to its start pose keeps animation from moving it away from its
             // parent.
@@ -45,8 +45,8 @@ public class LocomotionPlayer : MonoBehaviour {
             transform.localEulerAngles = Vector3.zero;
 		
 			//Saves the most recent position and rotation
-			previousPosition = baseObject;
-			previousRotation = diffRot;
+			previousPosition = basePosition;
+			previousRotation = baseRotation;
 		}
 	}
 }

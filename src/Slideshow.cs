@@ -65,24 +65,24 @@ public class Slideshow : MonoBehaviour
 			secondGuiTexture.color = Color.Lerp(new Color(0.5f,0.5f,0.5f,0.0f), new Color(0.5f,0.5f,0.5f,0.5f), secondProgress * 2.0f);
 			
 			// Lerp Size
-			Rect firstInset = secondGuiTexture.pixelInset;
-			firstInset.height = Mathf.Lerp(fromSize.y, toSize.y, secondProgress / 2.0f);
-			firstInset.width = Mathf.Lerp(fromSize.x, toSize.x, secondProgress / 2.0f);
+			Rect secondInset = secondGuiTexture.pixelInset;
+			secondInset.height = Mathf.Lerp(fromSize.y, toSize.y, secondProgress / 2.0f);
+			secondInset.width = Mathf.Lerp(fromSize.x, toSize.x, secondProgress / 2.0f);
 			
-			firstInset.y = Mathf.Lerp(-(fromSize.y/2), -(toSize.y/2), secondProgress / 2.0f);
-			firstInset.x = Mathf.Lerp(-(fromSize.x/2), -(toSize.x/2), secondProgress / 2.0f);
-			secondGuiTexture.pixelInset = firstInset;
+			secondInset.y = Mathf.Lerp(-(fromSize.y/2), -(toSize.y/2), secondProgress / 2.0f);
+			secondInset.x = Mathf.Lerp(-(fromSize.x/2), -(toSize.x/2), secondProgress / 2.0f);
+			secondGuiTexture.pixelInset = secondInset;
 		} else {
 		secondGuiTexture.color = Color.Lerp(new Color(0.5f,0.5f,0.5f,0.0f), new Color(0.5f,0.5f,0.5f,0.5f), 1.0f - (firstProgress * 2.0f));
 		
 		// Lerp Size
-		Rect firstInset = secondGuiTexture.pixelInset;
-		firstInset.height = Mathf.Lerp(fromSize.y, toSize.y, 0.5f + (firstProgress / 2.0f));
-		firstInset.width = Mathf.Lerp(fromSize.x, toSize.x, 0.5f + (firstProgress / 2.0f));
+		Rect secondInset = secondGuiTexture.pixelInset;
+		secondInset.height = Mathf.Lerp(fromSize.y, toSize.y, 0.5f + (firstProgress / 2.0f));
+		secondInset.width = Mathf.Lerp(fromSize.x, toSize.x, 0.5f + (firstProgress / 2.0f));
 		
-		firstInset.y = Mathf.Lerp(-(fromSize.y/2), -(toSize.y/2), 0.5f + (firstProgress / 2.0f));
-		firstInset.x = Mathf.Lerp(-(fromSize.x/2), -(toSize.x/2), 0.5f + (firstProgress / 2.0f));
-		secondGuiTexture.pixelInset = firstInset;
+		secondInset.y = Mathf.Lerp(-(fromSize.y/2), -(toSize.y/2), 0.5f + (firstProgress / 2.0f));
+		secondInset.x = Mathf.Lerp(-(fromSize.x/2), -(toSize.x/2), 0.5f + (firstProgress / 2.0f));
+		secondGuiTexture.pixelInset = secondInset;
 	}
 		
 		// Switch

@@ -35,9 +35,9 @@ public class SyncObject : MonoBehaviour {
 	
 	void FixedUpdate () {
 		if (netView == null) {
-			GameObject tmp = GameObject.Find("Network");
-			if (tmp) {
-				netView = tmp.GetComponent<NetworkView>();
+			GameObject network = GameObject.Find("Network");
+			if (network) {
+				netView = network.GetComponent<NetworkView>();
 			}
 		} else if (networkController.isBrute) {
 			// Accuracy level 1, round all decimals to 1

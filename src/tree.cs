@@ -19,9 +19,9 @@ public class Tree : MonoBehaviour {
 	
 	public Interaction interaction;
 	
-	private PlayerFollow pf;
+	private PlayerFollow playerFollow;
 
-	private float scaleProgress = 0.0f;
+	private float fallProgress = 0.0f;
 	private bool shake1 = false;
 	private bool shake2 = false;
 	private bool shake3 = false;
@@ -29,9 +29,9 @@ public class Tree : MonoBehaviour {
 	void Start () {
 		startPosition = transform.position;
 		startEuler = transform.eulerAngles;
-		GameObject iObj = GameObject.Find("Interaction");
-		if (iObj != null) {
-			interaction = iObj.GetComponent<Interaction>();
+		GameObject interactionObject = GameObject.Find("Interaction");
+		if (interactionObject != null) {
+			interaction = interactionObject.GetComponent<Interaction>();
 		}
 	}
 	
@@ -43,10 +43,10 @@ public class Tree : MonoBehaviour {
 				if(networkController.isBrute)
                     		playerObj = GameObject.Find("Player2");
             		} else {
-					if(pf == null) {
-						pf = playerObj.GetComponent<PlayerFollow>();
+					if(playerFollow == null) {
+						playerFollow = playerObj.GetComponent<PlayerFollow>();
 					} else {
-						pf.activeTree = this;
+						playerFollow.activeTree = this;
 					}
             		}
            	
@@ -74,22 +74,22 @@ public class Tree : MonoBehaviour {
 	void Update () {
 		if (die) {
 			// Tree needs to fall and load new components
-			if (scaleProgress < 1.0f) {
-				scaleProgress += Time.deltaTime;
-			} else if (scaleProgress != 1.0f) {
+			if (fallProgress < 1.0f) {
+				fallProgress += Time.deltaTime;
+			} else if (fallProgress != 1.0f) {
 				Instantiate(stump, transform.position, Quaternion.Euler(0.0f, Random.Range(0, 360), 0.0f));
-				GameObject tmp = Instantiate(chopped, transform.position, Quaternion.Euler(startEuler) * Quaternion.Euler(90.0f,0.0f,0.0f)) as GameObject;
-				ColTrigger ct = tmp.AddComponent<ColTrigger>();
+				GameObject log = Instantiate(chopped, transform.position, Quaternion.Euler(startEuler) * Quaternion.Euler(90.0f,0.0f,0.0f)) as GameObject;
+				ColTrigger ct = log.AddComponent<ColTrigger>();
 				ct.interaction = interaction;
 				ct.placeOffset = new Vector3(0.0f, 3.3f, 0.0f);
 				ct.offset = new Vector3(0.0f, -5f, 0.6f);
 				ct.offsetrotation = new Vector3(-90.0f, 90.0f, 90.0f);
-				tmp.AddComponent<SyncObject>();
-				tmp.name = "active_" + gameObject.name;
+				log.AddComponent<SyncObject>();
+				log.name = "active_" + gameObject.name;
 				Destroy(gameObject);
 			}
 			
-			transform.rotation = Quaternion.Lerp(Quaternion.Euler(startEuler), Quaternion.Euler(startEuler) * Quaternion.Euler(90.0f,0.0f,0.0f), scaleProgress);
+			transform.rotation = Quaternion.Lerp(Quaternion.Euler(startEuler), Quaternion.Euler(startEuler) * Quaternion.Euler(90.0f,0.0f,0.0f), fallProgress);
 		}
 		if (shake) {
 			if (progress < 1.0f) {
