@@ -97,12 +97,12 @@ public class Anvil : MonoBehaviour {
                     {
                         keep = true;
                         SetColliders(transform, false);
-                        interaction.HeldObject = gameObject.transform.gameObject;
+                        interaction.HeldObject = gameObject;
                         carried = true;
                         interaction.sticky = true;
                     }
                 }
-                else if (interaction.HeldObject == gameObject.transform.gameObject && carried)
+                else if (interaction.HeldObject == gameObject && carried)
                 {
                     SetColliders(transform, true);
                     // The drop point is the holder lowered by 2.75, plus offset, then pushed

@@ -63,12 +63,12 @@ public class ColTrigger : MonoBehaviour
                     {
                         keep = true;
                         SetColliders(transform, false);
-                        interaction.HeldObject = gameObject.transform.gameObject;
+                        interaction.HeldObject = gameObject;
                         carried = true;
                         interaction.sticky = true;
                     }
                 }
-                else if (interaction.HeldObject == gameObject.transform.gameObject && carried)
+                else if (interaction.HeldObject == gameObject && carried)
                 {
                     SetColliders(transform, true);
 

@@ -152,7 +152,7 @@ public class Interaction : MonoBehaviour
         // The prefab at objectId must carry a ColTrigger.
         GameObject thing = Instantiate(TinkterItems[objectId]) as GameObject;
         thing.name = unique;
-        thing.GetComponent<ColTrigger>().interaction = transform.GetComponent<Interaction>();
+        thing.GetComponent<ColTrigger>().interaction = this;
         thing.transform.position = Anvil.transform.position + thing.GetComponent<ColTrigger>().offset;
         thing.layer = 9;
         thing.AddComponent<SyncObject>();
