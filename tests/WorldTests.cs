@@ -139,13 +139,18 @@ public class WorldTests
 	public void BlownRocksFlyForwardAndDownThenGoWithTheirParent()
 	{
 		Play.Start();
-		Vector3 start = Play.At("Rock0");
-		Play.Run("set Rocks BlowUp.blowup true", "wait 0.5");
+		Play.Run("set Rocks BlowUp.blowup true");
 		Assert.False(Play.Get<BlowUp>("Rocks").blowup);
 		Assert.NotNull(Engine.FindAny("Rock2").GetComponent<MoveForward>());
-		Assert.InRange(Play.At("Rock0").y, -2, start.y);
-		Assert.True(Vector3.Distance(start, Play.At("Rock0")) > 0.3f);
-		Assert.InRange(Vector3.Angle(Play.At("Rock0") - start, Play.Get<Transform>("Rock0").forward - Vector3.up), 0, 1);
+		// A rock turned to face up hardly moves, so the flight is measured at a fixed turn.
+		Transform rock = Play.Get<Transform>("Rock0");
+		Assert.NotEqual(Quaternion.identity, rock.rotation);
+		rock.rotation = Quaternion.Euler(30, 45, 0);
+		Vector3 start = rock.position;
+		Play.Run("wait 0.5");
+		Assert.InRange(rock.position.y, -2, start.y);
+		Assert.True(Vector3.Distance(start, rock.position) > 0.3f);
+		Assert.InRange(Vector3.Angle(rock.position - start, rock.forward - Vector3.up), 0, 1);
 		Play.Run("wait 1.6");
 		Assert.False(Engine.FindAny("Rock0"));
 		Assert.False(Engine.FindAny("Rocks"));
